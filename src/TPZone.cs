@@ -1,0 +1,40 @@
+using Saving;
+using Unity.Netcode;
+using UnityEngine.SceneManagement;
+using UnityEngine;
+
+public class TPZone : NetworkBehaviour
+{
+    void OnTriggerEnter2D(Collider2D other)
+    {
+        if (other.CompareTag("Player"))
+        {
+            var nextLevel = "";
+            // Zones chain 1 to 2 to 3 to 4, then Menu; any other scene name leads to TestScene.
+            switch (SceneManager.GetActiveScene().name)
+            {
+                case "Zone 1":
+                    nextLevel = "Zone 2";
+                    break;
+                case "Zone 2":
+                    nextLevel = "Zone 3";
+                    break;
+                case "Zone 3":
+                    nextLevel = "Zone 4";
+                    break;
+                case "Zone 4":
+                    nextLevel = "Menu";
+                    break;
+                default:
+                    nextLevel = "TestScene";
+                    break;
+            }
+            
+            // Resets the saved spawn number so the next level starts at spawn point 0.
+            GameObject.FindGameObjectWithTag("Save").GetComponent<SaveHandler>().numero.Value = 0;
+            // Netcode's scene manager loads on the server and brings connected clients along.
+            NetworkManager.SceneManager.LoadScene(nextLevel, LoadSceneMode.Single);
+        }
+    }
+    
+}

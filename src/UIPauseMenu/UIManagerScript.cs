@@ -1,0 +1,129 @@
+using Saving;
+using Unity.Netcode;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+namespace UIPauseMenu
+{
+    /*
+     *  Gère les boutons des menus
+     */
+    public class UIManagerScript : NetworkBehaviour
+    {
+        [SerializeField] private Slider soundSld;
+        [SerializeField] private GameObject sound;
+        [SerializeField] private Toggle fullscreenTgl;
+        [SerializeField] private GameObject fullscreen;
+        [SerializeField] private Button resumeBtn;
+        [SerializeField] private GameObject resume;
+        [SerializeField] private Button leaveBtn;
+        [SerializeField] private GameObject leave;
+        [SerializeField] private GameObject networkManager;
+        [SerializeField] private NetworkObject canvas;
+        public bool b;
+        [SerializeField] private AudioSource audioSrc;
+        // Start is called before the first frame update
+        void Start()
+        {   
+            // Spawns the canvas's NetworkObject so the pause menu exists in the networked session.
+            canvas.Spawn();
+            // The volume slider starts at the volume of the scene object named "Audio Source";
+            // without that object the slider keeps its own value.
+            GameObject a = GameObject.Find("Audio Source");
+            if(a != null)
+            {
+                audioSrc = a.GetComponent<AudioSource>();
+                if(audioSrc == null)
+                {
+                    Debug.Log("pas d'audio source");
+                return;
+                }
+            soundSld.value = audioSrc.volume;
+            }
+            else
+            {
+                Debug.Log("pas de gameobject avec ce nom");
+            }
+            
+        }
+        /// <summary>
+        /// Sets fullscreen to match the toggle's state.
+        /// </summary>
+        public void fullscreenonoff(bool isit){
+            if (isit is false){
+                Screen.fullScreen = false;
+            }else{
+                Screen.fullScreen = true;
+            }
+        }
+        //Updates pour régisser les boutons
+        // Update is called once per frame
+        void Update()
+        {
+            
+            if (soundSld is not null)
+            {
+                soundSld.onValueChanged.AddListener(delegate (float volume) {
+                    Debug.Log("sound");
+                    if(audioSrc is not null)
+                    {
+                        audioSrc.volume = volume;
+                    }
+                });
+            }
+                
+            if (fullscreenTgl is not null)
+            {
+                Debug.Log("fullscreen");
+                fullscreenTgl.onValueChanged.AddListener(delegate (bool isit) {
+                   fullscreenonoff(isit);
+                });
+            }
+                
+            resumeBtn.onClick.AddListener(delegate() {
+                SceneManager.UnloadSceneAsync("PauseMenu");
+            });
+            // The host saves the checkpoint first, then loads Menu through the network scene
+            // manager so connected clients follow.
+            if (IsHost)
+            {
+                leaveBtn.onClick.AddListener(delegate() {
+                    GameObject.FindGameObjectWithTag("Save").GetComponent<SaveHandler>().Save();
+                    NetworkManager.SceneManager.LoadScene("Menu", LoadSceneMode.Single);
+                });
+                // Returning here means only clients reach the player count below.
+                return;
+            }
+            else
+            {
+                // A client shuts down its own connection before loading Menu locally.
+                leaveBtn.onClick.AddListener(delegate() {
+                    NetworkManager.Singleton.Shutdown();
+                    SceneManager.LoadScene("Menu", LoadSceneMode.Single);
+                });
+            }
+
+            //If there are no player we go back to Menu
+            int a = 0;
+            //On récupère les players actifs
+            GameObject[] allGameObjects = FindObjectsByType<GameObject>(FindObjectsSortMode.None);
+            //On check chaque objet si c'est un player
+            foreach (GameObject go in allGameObjects)
+            {
+                // Only objects tagged Player count; when none are left, the client returns to
+                // Menu.
+                if (go.CompareTag("Player"))
+                {
+                    a += 1;
+                }
+            }
+            //Si il n'y a aucun player qui traine on retourne au menu
+            if (a == 0)
+            {
+                SceneManager.LoadScene("Menu", LoadSceneMode.Single);
+            }   
+            
+        }
+    }
+}
