@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using StandIn;
 using Unity.Netcode;
 using Unity.Netcode.Transports.UTP;
@@ -14,6 +16,15 @@ public abstract class World
     protected World()
     {
         Engine.Reset();
+    }
+
+    /// <summary>Points HOME at a new empty folder, so the save file lands there.</summary>
+    protected static string Home()
+    {
+        var home = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(home);
+        Environment.SetEnvironmentVariable("HOME", home);
+        return home;
     }
 
     protected static GameObject Make(string name, float x = 0, float y = 0, string tag = "Untagged", GameObject parent = null)

@@ -11,7 +11,7 @@ public class IPDetector
             // Connecting a UDP socket sends no packet. It only makes the OS pick the outgoing
             // interface, whose address LocalEndPoint then reports.
             using var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, 0);
-            socket.Connect("8.8.8.8", 65530);
+            socket.Connect(System.Environment.GetEnvironmentVariable("IP_PROBE_ADDRESS") ?? "8.8.8.8", 65530);
             var endPoint = socket.LocalEndPoint as IPEndPoint;
             return endPoint.Address.ToString();
         } catch {

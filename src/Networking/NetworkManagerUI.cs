@@ -126,7 +126,7 @@ public class NetworkManagerUI : NetworkBehaviour
                 {
                     (saveObj.GetComponent<SaveHandler>().zone.Value, saveObj.GetComponent<SaveHandler>().numero.Value) =
                         Parser.ParseFileToData(
-                            Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + "\\.ndot\\save.ndot");
+                            System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".ndot", "save.ndot"));
                     
                     // Zones 1–4 map to their scenes. Any other zone value loads "TestScene".
                     scene = saveObj.GetComponent<SaveHandler>().zone.Value switch
