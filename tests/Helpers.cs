@@ -49,6 +49,13 @@ public abstract class World
         return target;
     }
 
+    protected static Saving.SaveHandler SaveObject(int zone = 1, int numero = 0)
+    {
+        var save = Make("Save", tag: "Save").AddComponent<Saving.SaveHandler>();
+        (save.zone.Value, save.numero.Value) = (zone, numero);
+        return save;
+    }
+
     /// <summary>A woken NetworkManager with its transport; this process is the host unless told otherwise.</summary>
     protected static NetworkManager Network(bool host = true)
     {

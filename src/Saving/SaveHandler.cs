@@ -48,7 +48,7 @@ namespace Saving
         // Enregistre une partie dans le dossier.
         public void Save(){
             // File layout is a header line, then zone, then number, e.g. "NDOT SAVE FILE\n2\n5".
-            string filepath = System.Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + "\\.ndot\\save.ndot";
+            string filepath = Path.Combine(System.Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".ndot", "save.ndot");
             System.String filetext = ""; // SECTION 1 
             filetext += "NDOT SAVE FILE\n";
             filetext += zone.Value;
@@ -62,11 +62,13 @@ namespace Saving
                 }
             } catch {
                 try{System.IO.File.Create(filepath);}
-                catch{System.IO.Directory.CreateDirectory(System.Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + "\\.ndot\\data");}
+                catch{System.IO.Directory.CreateDirectory(Path.Combine(System.Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".ndot", "data"));}
                 Save();
             }
         }
         public void Save(int a, int b){
+            (zone.Value, numero.Value) = (a, b);
+            Save();
         }
 
 
