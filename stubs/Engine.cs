@@ -77,15 +77,18 @@ namespace StandIn
             ClearInput();
         }
 
-        /// <summary>Runs one frame as the joined client's process: local id 1, not the host.</summary>
-        public static void FrameAsClient()
+        /// <summary>Runs one frame as the joined client's process.</summary>
+        public static void FrameAsClient() => AsClient(Frame);
+
+        /// <summary>Runs the action as the joined client's process: local id 1, not the host.</summary>
+        public static void AsClient(Action action)
         {
             var manager = NetworkManager.Singleton;
             var (host, client, id) = (manager.IsHost, manager.IsClient, manager.LocalClientId);
             (manager.IsHost, manager.IsClient, manager.LocalClientId) = (false, true, 1);
             try
             {
-                Frame();
+                action();
             }
             finally
             {
