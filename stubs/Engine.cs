@@ -18,12 +18,6 @@ namespace StandIn
         private static readonly HashSet<(BoxCollider2D, BoxCollider2D)> touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
         private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        public static float DeltaTime
-        {
-            get => Time.deltaTime;
-            set => Time.deltaTime = value;
-        }
-
         /// <summary>Empties the world: objects, scenes, input, session, time and settings.</summary>
         public static void Reset()
         {
@@ -72,7 +66,15 @@ namespace StandIn
             foreach (var due in pendingDestroys.Where(d => d.due <= Time.time + 1e-4f).ToArray())
             {
                 pendingDestroys.Remove(due);
-                (due.target as GameObject ?? ((Component)due.target).gameObject).MarkDestroyed();
+                if (due.target is GameObject gameObject)
+                {
+                    gameObject.MarkDestroyed();
+                }
+                else
+                {
+                    due.target.destroyed = true;
+                    ((Component)due.target).gameObject.components.Remove((Component)due.target);
+                }
             }
             ClearInput();
         }

@@ -38,6 +38,16 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
+        /// <summary>Sets a control's value and, when it changes, invokes the event, as Unity's controls do.</summary>
+        internal void Change(ref T0 current, T0 value)
+        {
+            if (!EqualityComparer<T0>.Default.Equals(current, value))
+            {
+                current = value;
+                Invoke(value);
+            }
+        }
+
         public void Invoke(T0 arg0)
         {
             foreach (var call in listeners.ToArray())
@@ -63,14 +73,7 @@ namespace UnityEngine.UI
         public float value
         {
             get => current;
-            set
-            {
-                if (current != value)
-                {
-                    current = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
+            set => onValueChanged.Change(ref current, value);
         }
     }
 
@@ -82,14 +85,7 @@ namespace UnityEngine.UI
         public bool isOn
         {
             get => current;
-            set
-            {
-                if (current != value)
-                {
-                    current = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
+            set => onValueChanged.Change(ref current, value);
         }
     }
 }
