@@ -48,34 +48,33 @@ public class PuzzleTests : World
 
         Engine.Press("Interaction");
         Engine.Frames(2);
-
         Assert.True(door.isOpen.Value);
         Assert.False(door.GetComponent<BoxCollider2D>().enabled);
         Assert.True(door.GetComponent<Animator>().GetBool("IsOpen"));
         Assert.Same(lever.spriteActive, lever.spriteRenderer.sprite);
-    }
 
-    [Fact]
-    public void LeverClosesOnASecondPressIgnoresTheDogAndDisarmsWhenTheHumanLeaves()
-    {
-        Network();
-        var door = MakeDoor();
-        var lever = MakeLever(door);
-        var human = Player(0, human: true);
-        Engine.Press("Interaction");
-        Engine.Frame();
         Engine.Press("Interaction");
         Engine.Frames(2);
         Assert.False(door.isOpen.Value);
         Assert.True(door.GetComponent<BoxCollider2D>().enabled);
         Assert.False(door.GetComponent<Animator>().GetBool("IsOpen"));
         Assert.Same(lever.spriteInactive, lever.spriteRenderer.sprite);
+    }
 
+    [Fact]
+    public void LeverIgnoresTheDogAndDisarmsWhenTheHumanLeaves()
+    {
+        Network();
+        var door = MakeDoor();
+        MakeLever(door);
+        var human = Player(0, human: true);
+        Engine.Frame();
         human.transform.position = new Vector3(10, 0);
         Player(1, human: false);
         Engine.Frame();
         Engine.Press("Interaction");
         Engine.Frame();
+
         Assert.False(door.isOpen.Value);
     }
 
