@@ -25,10 +25,21 @@ namespace UnityEngine
         public override bool Equals(object other) => ReferenceEquals(this, other);
         public override int GetHashCode() => base.GetHashCode();
 
-        public static T Instantiate<T>(T original) where T : Object
+        public static T Instantiate<T>(T original) where T : Object => Copy(original, null);
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
+            Copy(original, transform =>
+            {
+                transform.position = position;
+                transform.rotation = rotation;
+            });
+
+        /// <summary>Copies the object and its children, places the copy, then wakes it.</summary>
+        private static T Copy<T>(T original, Action<Transform> place) where T : Object
         {
             var root = original as GameObject ?? ((Component)(Object)original).gameObject;
             var copy = root.Clone(null);
+            place?.Invoke(copy.transform);
             copy.SetActive(true);
             copy.WakeAll();
             if (original is GameObject)
@@ -36,15 +47,6 @@ namespace UnityEngine
                 return (T)(Object)copy;
             }
             return (T)(Object)copy.components[root.components.IndexOf((Component)(Object)original)];
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            var copy = Instantiate(original);
-            var transform = copy is GameObject go ? go.transform : ((Component)(Object)copy).transform;
-            transform.position = position;
-            transform.rotation = rotation;
-            return copy;
         }
 
         public static void Destroy(Object obj, float t = 0)
