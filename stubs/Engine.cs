@@ -30,7 +30,6 @@ namespace StandIn
             ClearInput();
             Input.axes.Clear();
             SceneManager.Reset();
-            SceneManager.buildScenes = new string[0];
             NetworkManager.Singleton = null;
             Time.deltaTime = 0.02f;
             Time.time = 0;

@@ -2,6 +2,7 @@
 // no network. NetworkManager keeps who this process is (host, client, local id) and the connected
 // ids; NetworkVariable only holds its value; scene loads go through UnityEngine's SceneManager.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Unity.Netcode
@@ -47,9 +48,9 @@ namespace Unity.Netcode
         public void Spawn()
         {
             IsSpawned = true;
-            foreach (var behaviour in gameObject.components.ToArray())
+            foreach (var behaviour in gameObject.components.OfType<NetworkBehaviour>().ToArray())
             {
-                (behaviour as NetworkBehaviour)?.OnNetworkSpawn();
+                behaviour.OnNetworkSpawn();
             }
         }
     }

@@ -53,6 +53,7 @@ namespace UnityEngine.SceneManagement
         internal static void Reset()
         {
             loaded.Clear();
+            buildScenes = new string[0];
             sceneLoaded = null;
         }
     }
