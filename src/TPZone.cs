@@ -30,8 +30,10 @@ public class TPZone : NetworkBehaviour
                     break;
             }
             
-            // Resets the saved spawn number so the next level starts at spawn point 0.
+            // Resets the saved spawn number so the next level starts at spawn point 0, and clears the
+            // tracked checkpoint so SaveHandler looks up checkpoint 0 instead of copying the old one back.
             GameObject.FindGameObjectWithTag("Save").GetComponent<SaveHandler>().numero.Value = 0;
+            GameObject.FindGameObjectWithTag("Save").GetComponent<SaveHandler>().spawnPoint = null;
             // Netcode's scene manager loads on the server and brings connected clients along.
             NetworkManager.SceneManager.LoadScene(nextLevel, LoadSceneMode.Single);
         }

@@ -95,17 +95,24 @@ public class SavingTests : World
         Assert.Equal(Enumerable.Range(0, 11).Select(i => i == numero), cameras.Select(c => c.activeSelf));
     }
 
-    [Fact]
-    public void TeleporterMovesBothPlayersOnceAllFourCollidersAreInside()
+    /// <summary>Both players inside teleporter 1, each shown child with a solid and a trigger box: four Player colliders.</summary>
+    private static (TP, Movements.Movements, Movements.Movements) PlayersInsideTeleporter()
     {
         Network();
         Engine.ConnectClient(1);
-        var save = SaveObject();
         var tp = Teleporter(1, 50, 10);
         var host = Player(0, human: true);
         var client = Player(1, human: false);
         Box(host.human, trigger: true);
         Box(client.dog, trigger: true);
+        return (tp, host, client);
+    }
+
+    [Fact]
+    public void TeleporterMovesBothPlayersOnceAllFourCollidersAreInside()
+    {
+        var save = SaveObject();
+        var (tp, host, client) = PlayersInsideTeleporter();
 
         Engine.Frames(2);
         Assert.Same(tp.newSpawnPoint, save.spawnPoint);
@@ -124,16 +131,15 @@ public class SavingTests : World
     [Fact]
     public void TeleporterWaitsWhileTheDogIsGrabbed()
     {
-        Network();
         SaveObject();
-        var tp = Teleporter(1, 50, 10);
-        var host = Player(0, human: true);
-        var client = Player(1, human: false);
+        var (_, host, client) = PlayersInsideTeleporter();
         client.isGrabbed.Value = true;
-        tp.canTp.Value = true;
         Engine.Frames(2);
-
         Assert.Equal(new Vector3(0, 0), host.transform.position);
+
+        client.isGrabbed.Value = false;
+        Engine.Frame();
+        Assert.Equal(new Vector3(50, 10), host.transform.position);
     }
 
     [Fact]
@@ -161,9 +167,11 @@ public class SavingTests : World
         Network();
         SceneManager.LoadScene(scene, LoadSceneMode.Single);
         var save = SaveObject(1, 4);
+        Checkpoint(1, 0, -40);
+        save.spawnPoint = Checkpoint(1, 4, 80).gameObject;
         Box(Make("TPZone"), trigger: true).gameObject.AddComponent<TPZone>();
         Player(0, human: true);
-        Engine.Frame();
+        Engine.Frames(2);
 
         Assert.Equal(0, save.numero.Value);
         Assert.Equal(next, SceneManager.GetActiveScene().name);
