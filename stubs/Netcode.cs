@@ -1,6 +1,7 @@
 // Stand-in for Netcode for GameObjects (Unity.Netcode, Unity.Netcode.Transports.UTP): one process and
 // no network. NetworkManager keeps who this process is (host, client, local id) and the connected
-// ids; NetworkVariable only holds its value; scene loads go through UnityEngine's SceneManager.
+// ids; NetworkVariable only holds its value; scene loads go through UnityEngine's SceneManager, and
+// one is refused while another is in progress.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -59,7 +60,10 @@ namespace Unity.Netcode
     {
         public void LoadScene(string sceneName, UnityEngine.SceneManagement.LoadSceneMode loadSceneMode)
         {
-            UnityEngine.SceneManagement.SceneManager.LoadScene(sceneName, loadSceneMode);
+            if (UnityEngine.SceneManagement.SceneManager.queued.Count == 0)
+            {
+                UnityEngine.SceneManagement.SceneManager.LoadScene(sceneName, loadSceneMode);
+            }
         }
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for Unity's scene manager (UnityEngine.SceneManagement): a list of loaded scene names.
-// No scene content loads; a load only changes the list and raises sceneLoaded.
+// No scene content loads; a load is queued and, at the start of the next frame, changes the list and
+// raises sceneLoaded.
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -21,6 +22,7 @@ namespace UnityEngine.SceneManagement
     {
         internal static readonly List<string> loaded = new List<string>();
         internal static string[] buildScenes = new string[0];
+        internal static readonly List<(string name, LoadSceneMode mode)> queued = new List<(string, LoadSceneMode)>();
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
@@ -32,12 +34,23 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
-            if (mode == LoadSceneMode.Single)
+            queued.Add((sceneName, mode));
+        }
+
+        /// <summary>Completes the loads queued before this frame, in order.</summary>
+        internal static void ApplyQueued()
+        {
+            var loads = queued.ToArray();
+            queued.Clear();
+            foreach (var (sceneName, mode) in loads)
             {
-                loaded.Clear();
+                if (mode == LoadSceneMode.Single)
+                {
+                    loaded.Clear();
+                }
+                loaded.Add(sceneName);
+                sceneLoaded?.Invoke(new Scene(sceneName), mode);
             }
-            loaded.Add(sceneName);
-            sceneLoaded?.Invoke(new Scene(sceneName), mode);
         }
 
         public static void LoadSceneAsync(int sceneBuildIndex)
@@ -53,6 +66,7 @@ namespace UnityEngine.SceneManagement
         internal static void Reset()
         {
             loaded.Clear();
+            queued.Clear();
             buildScenes = new string[0];
             sceneLoaded = null;
         }

@@ -130,6 +130,7 @@ public class MenuTests : World
         Engine.Frame();
         menu.Click("host");
         menu.Click("play");
+        Engine.Frame();
 
         Assert.Equal(scene, SceneManager.GetActiveScene().name);
         Assert.Equal((zone, numero), (menu.Save.zone.Value, menu.Save.numero.Value));

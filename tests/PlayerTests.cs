@@ -15,6 +15,7 @@ public class PlayerTests : World
         Network();
         Engine.ConnectClient(1);
         SceneManager.LoadScene("Zone 1", LoadSceneMode.Single);
+        Engine.Frame();
         SceneManager.sceneLoaded += (scene, mode) => loads.Add(scene.name);
     }
 
@@ -127,12 +128,12 @@ public class PlayerTests : World
         var player = Player(0, human: true);
         player.grab = true;
         Engine.Press(KeyCode.Escape);
-        Engine.Frame();
+        Engine.Frames(2);
         Assert.Equal(1, SceneManager.sceneCount);
 
         player.grab = false;
         Engine.Press(KeyCode.Escape);
-        Engine.Frame();
+        Engine.Frames(2);
         Assert.Equal("PauseMenu", SceneManager.GetSceneAt(1).name);
     }
 
@@ -145,11 +146,11 @@ public class PlayerTests : World
         var save = SaveObject(1, numero);
         Player(0, human: true);
         Engine.Press("ResetLevel");
-        Engine.Frame();
+        Engine.Frames(2);
         Assert.Equal(new[] { "Zone 1" }, loads);
 
         Engine.Press("SkipLevel");
-        Engine.Frame();
+        Engine.Frames(2);
         Assert.Equal(skipped, save.numero.Value);
         Assert.Equal($"NDOT SAVE FILE\n1\n{skipped}", File.ReadAllText(Path.Combine(home, ".ndot", "save.ndot")));
         Assert.Equal(new[] { "Zone 1", "Zone 1" }, loads);
@@ -160,7 +161,7 @@ public class PlayerTests : World
     {
         Player(0, human: true);
         Engine.ConnectClient(2);
-        Engine.Frame();
+        Engine.Frames(2);
 
         Assert.False(NetworkManager.Singleton.IsHost);
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);

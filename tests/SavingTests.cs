@@ -14,6 +14,7 @@ public class SavingTests : World
     public SavingTests()
     {
         SceneManager.LoadScene("Zone 1", LoadSceneMode.Single);
+        Engine.Frame();
         SceneManager.sceneLoaded += (scene, mode) => loads.Add(scene.name);
     }
 
@@ -170,11 +171,11 @@ public class SavingTests : World
         Checkpoint(1, 0, -40);
         save.spawnPoint = Checkpoint(1, 4, 80).gameObject;
         Box(Make("TPZone"), trigger: true).gameObject.AddComponent<TPZone>();
-        Player(0, human: true);
+        Box(Player(0, human: true).human, trigger: true);
         Engine.Frames(2);
 
         Assert.Equal(0, save.numero.Value);
-        Assert.Equal(next, SceneManager.GetActiveScene().name);
+        Assert.Equal(new[] { scene, next }, loads);
     }
 
     [Fact]

@@ -67,6 +67,7 @@ public class UiTests : World
         PauseMenu();
         Engine.Frame();
         GameObject.Find("Leave").GetComponent<Button>().onClick.Invoke();
+        Engine.Frame();
 
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         Assert.Equal(host, File.Exists(Path.Combine(home, ".ndot", "save.ndot")));
@@ -78,7 +79,7 @@ public class UiTests : World
     {
         Network(host: false).StartClient();
         PauseMenu();
-        Engine.Frame();
+        Engine.Frames(2);
 
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
     }
@@ -88,6 +89,7 @@ public class UiTests : World
     {
         Engine.SetBuildScenes("Cinematic", "Menu");
         SceneManager.LoadScene("Cinematic", LoadSceneMode.Single);
+        Engine.Frame();
         var camera = Make("Main Camera", tag: "MainCamera");
         Make("Cinematic").AddComponent<CinematicHandler>();
         loads.Clear();
@@ -108,7 +110,7 @@ public class UiTests : World
         Engine.SetBuildScenes("Cinematic", "Menu");
         Make("Cinematic").AddComponent<CinematicHandler>();
         Engine.Press("SkipCinematic");
-        Engine.Frame();
+        Engine.Frames(2);
 
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
     }
