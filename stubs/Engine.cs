@@ -196,9 +196,11 @@ namespace StandIn
             var now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
             for (var i = 0; i < boxes.Length; i++)
             {
+                var body = boxes[i].attachedRigidbody;
                 for (var j = i + 1; j < boxes.Length; j++)
                 {
-                    if ((boxes[i].isTrigger || boxes[j].isTrigger) && boxes[i].Overlaps(boxes[j]))
+                    // Colliders on one Rigidbody2D never touch or trigger each other.
+                    if ((boxes[i].isTrigger || boxes[j].isTrigger) && (body is null || body != boxes[j].attachedRigidbody) && boxes[i].Overlaps(boxes[j]))
                     {
                         now.Add((boxes[i], boxes[j]));
                     }

@@ -95,12 +95,18 @@ public class PlayerTests : World
     public void HostGrabsTheDogAndThrowsItWhenThePathIsClear(string obstacle, float x, float y)
     {
         var host = Player(0, human: true);
-        var client = Player(1, human: false);
+        var client = Player(1, human: false, x: 5);
         Box(host.human, trigger: true);
         if (obstacle != null)
         {
             Box(Make(obstacle, x, y, obstacle));
         }
+        Engine.Frame();
+        Engine.Press(KeyCode.Q);
+        Engine.Frame();
+        Assert.False(host.grab || client.isGrabbed.Value);
+
+        client.transform.position = Vector3.zero;
         Engine.Frame();
         Engine.Press(KeyCode.Q);
         Engine.Frame();
