@@ -64,7 +64,8 @@ public class Crate : NetworkBehaviour
                 else if(other.name == "Human")
                     _direction = (crateParam.y - otherParam.y < 0) ? (0, -1) : (0, 1);
 
-                isTriggered = true;
+                if(other.name == "Human")
+                    isTriggered = true;
 
                 if(other.CompareTag("Bark"))
                     if(isMovable())

@@ -127,12 +127,12 @@ public class PuzzleTests : World
         }
         var always = Make("DoorAlwaysOpen").AddComponent<Animator>();
         Set(controller, "DoorAlwaysOpen", always.gameObject);
-        doors.Skip(1).ToList().ForEach(d => d.PPEnable());
+        doors.Take(count - 1).ToList().ForEach(d => d.PPEnable());
         Engine.Frame();
         Assert.All(doors, d => Assert.True(d.gameObject.activeSelf));
         Assert.False(always.GetBool("IsOpen"));
 
-        doors[0].ObjectAction();
+        doors[count - 1].ObjectAction();
         Engine.Frame();
         Assert.All(doors, d => Assert.False(d.gameObject.activeSelf));
         Assert.True(always.GetBool("IsOpen"));
@@ -175,6 +175,23 @@ public class PuzzleTests : World
 
         Assert.Equal(-3, crate.transform.position.x, 2);
         Assert.Equal(5, crate.transform.position.y);
+    }
+
+    [Fact]
+    public void OnlyTheHumanBesideACrateArmsItForTheInteractionPush()
+    {
+        Network();
+        var barked = MakeCrate(0, 20);
+        Box(Make("Woof(Clone)", 0.8f, 20, "Bark"), trigger: true);
+        var crate = MakeCrate(0);
+        Player(1, human: false, x: -0.8f);
+        Player(0, human: true, x: 10, y: 10);
+        Engine.Frames(40);
+        Engine.Press("Interaction");
+        Engine.Frames(40);
+
+        Assert.Equal(-3, barked.transform.position.x, 2);
+        Assert.Equal(0, crate.transform.position.x);
     }
 
     [Theory]
