@@ -38,17 +38,17 @@ public class EnemyTests : World
 
     [Theory]
     [InlineData(false, -0.06f, 1)]
-    [InlineData(true, 0.02f, 0)]
+    [InlineData(true, 0.06f, 0)]
     public void ChaserSeeksThePlayerItAloneSeesElseTheNearer(bool wallBeforeHost, float x, float facing)
     {
         if (wallBeforeHost)
         {
-            // The sight ray is as long as the last chosen distance (4, the host's), which reaches the client.
             Wall(-1.5f);
             host.transform.position = new Vector3(-4, 0);
-            client.transform.position = new Vector3(4.4f, 0);
         }
         var chaser = Enemy<ChaseAI>();
+        // It starts turned away from the side it ends up facing.
+        chaser.transform.rotation = Quaternion.Euler(0, 180 - 180 * facing, 0);
         Engine.Frames(2);
 
         Assert.Equal(x, chaser.transform.position.x, 4);
@@ -62,13 +62,16 @@ public class EnemyTests : World
         var chaser = Enemy<ChaseAI>();
         Box(chaser.gameObject);
         Engine.Frames(2);
-        var wall = Wall(-1.5f);
+        var walls = new[] { Wall(-1.5f), Wall(1.5f) };
         Engine.Frame();
         var stopped = chaser.transform.position;
         Assert.False(chaser.GetComponent<Animator>().GetBool("IsWalking"));
 
         Box(Make("Woof(Clone)", stopped.x, 0, "Bark"), trigger: true);
-        wall.SetActive(false);
+        foreach (var wall in walls)
+        {
+            wall.SetActive(false);
+        }
         Engine.Frames(3);
         Assert.Equal(stopped, chaser.transform.position);
         Assert.True(chaser.GetComponent<Animator>().GetBool("IsStunned"));
@@ -78,6 +81,7 @@ public class EnemyTests : World
     public void WaspMovesOnlyWhileAPlayerWalks()
     {
         var wasp = Enemy<ChaseAI2>();
+        wasp.transform.rotation = Quaternion.Euler(0, 180, 0);
         Engine.Frames(3);
         Assert.Equal(Vector3.zero, wasp.transform.position);
 

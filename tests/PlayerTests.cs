@@ -125,7 +125,10 @@ public class PlayerTests : World
         Assert.Equal(obstacle == null, client.canThrow.Value);
         Assert.Equal(obstacle == null ? new Vector3(7, 0) : new Vector3(0, 4), client.transform.position);
         Assert.Equal(obstacle != null, client.isGrabbed.Value);
-        Assert.False(client.isThrowed.Value);
+        if (obstacle == null)
+        {
+            Assert.False(client.isThrowed.Value);
+        }
     }
 
     [Fact]

@@ -165,9 +165,7 @@ namespace Enemies
             Vector3 origin = new Vector3(transform.position.x, transform.position.y + 1f);
             Vector3 target = new Vector3(player.transform.position.x, player.transform.position.y + 1f);
 
-            // The ray length is the distance field, so during target selection it still holds the
-            // previous frame's value.
-            RaycastHit2D hit = Physics2D.Raycast(origin, target - origin, distance);
+            RaycastHit2D hit = Physics2D.Raycast(origin, target - origin);
 
 
             // Sight counts only when the first collider the ray meets is tagged "Player".
