@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Networking;
 using Saving;
@@ -63,14 +64,24 @@ public class MenuScene
         }
     }
 
-    /// <summary>A click reaches a button only while it is on screen, as Unity's event system does.</summary>
+    /// <summary>
+    /// A click reaches a button only while it is on screen, and a handler's exception is logged and
+    /// the game goes on, as Unity's event system does.
+    /// </summary>
     public bool Click(string button)
     {
         if (!Buttons.TryGetValue(button, out var target) || !target.gameObject.activeInHierarchy)
         {
             return false;
         }
-        target.onClick.Invoke();
+        try
+        {
+            target.onClick.Invoke();
+        }
+        catch (Exception e)
+        {
+            Console.Error.WriteLine($"{nameof(NetworkManagerUI)}: {e.GetType().Name}: {e.Message}");
+        }
         return true;
     }
 }

@@ -68,6 +68,8 @@ public class MenuTests : World
     {
         Engine.Frame();
         menu.Click("client");
+        menu.Code.text = "AB";
+        menu.Click("join");
         Shows("join", "input", "back");
 
         menu.Code.text = "T2Q8A1B0";
