@@ -56,6 +56,14 @@ public abstract class World
         return save;
     }
 
+    protected static Saving.SpawnPoint Checkpoint(int zone, int numero, float x = 0, float y = 0)
+    {
+        var gameObject = Make("SpawnPoint" + numero, x, y, "SpawnPoint");
+        var point = gameObject.AddComponent<Saving.SpawnPoint>();
+        (point.zone, point.numero) = (zone, numero);
+        return Set(point, "sp", gameObject);
+    }
+
     /// <summary>A woken NetworkManager with its transport; this process is the host unless told otherwise.</summary>
     protected static NetworkManager Network(bool host = true)
     {

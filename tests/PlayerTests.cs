@@ -153,13 +153,15 @@ public class PlayerTests : World
     {
         var home = Home();
         var save = SaveObject(1, numero);
+        save.spawnPoint = Checkpoint(1, numero).gameObject;
+        Checkpoint(1, numero + 1);
         Player(0, human: true);
         Engine.Press("ResetLevel");
         Engine.Frames(2);
         Assert.Equal(new[] { "Zone 1" }, loads);
 
         Engine.Press("SkipLevel");
-        Engine.Frames(2);
+        Engine.Frames(3);
         Assert.Equal(skipped, save.numero.Value);
         Assert.Equal($"NDOT SAVE FILE\n1\n{skipped}", File.ReadAllText(Path.Combine(home, ".ndot", "save.ndot")));
         Assert.Equal(new[] { "Zone 1", "Zone 1" }, loads);

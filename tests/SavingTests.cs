@@ -18,14 +18,6 @@ public class SavingTests : World
         SceneManager.sceneLoaded += (scene, mode) => loads.Add(scene.name);
     }
 
-    private static SpawnPoint Checkpoint(int zone, int numero, float x = 0, float y = 0)
-    {
-        var gameObject = Make("SpawnPoint" + numero, x, y, "SpawnPoint");
-        var point = gameObject.AddComponent<SpawnPoint>();
-        (point.zone, point.numero) = (zone, numero);
-        return Set(point, "sp", gameObject);
-    }
-
     private static TP Teleporter(int numero, float x, float y)
     {
         var gameObject = Make("TP" + numero, tag: "TP");

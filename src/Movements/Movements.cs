@@ -199,6 +199,7 @@ namespace Movements
                         if (save.numero.Value < 10)
                         {
                             save.numero.Value++;
+                            save.spawnPoint = null;
                         }
                         save.Save();
                         NetworkManager.SceneManager.LoadScene(SceneManager.GetActiveScene().name,
