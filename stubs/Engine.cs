@@ -1,6 +1,6 @@
 // Stand-in for Unity: the host side, playing the part of the Unity editor and player — it empties the
-// world, runs frames (as the host or as the joined client), presses input, sets serialized fields as
-// a scene would, sets the build list and connects client ids. Frame order follows Unity: the scene
+// world, runs frames (as the host or as the joined client), lands a spawn on the client, presses
+// input, sets serialized fields as a scene would, sets the build list and connects client ids. Frame order follows Unity: the scene
 // loads queued last frame, Awake, Start, FixedUpdate, the physics step, Update, coroutines, timed
 // Destroy, then one-frame input clears.
 using System;
@@ -112,6 +112,9 @@ namespace StandIn
         public static void Press(KeyCode key) => Input.keysDown.Add(key);
 
         public static void SetAxis(string axis, float value) => Input.axes[axis] = value;
+
+        /// <summary>The server's spawn of the object reaching the joined client's process.</summary>
+        public static void SpawnAsClient(NetworkObject networkObject) => AsClient(networkObject.Spawned);
 
         public static void ConnectClient(ulong clientId) => NetworkManager.Singleton.connected.Add(clientId);
 

@@ -1,7 +1,9 @@
 // Stand-in for Netcode for GameObjects (Unity.Netcode, Unity.Netcode.Transports.UTP): one process and
 // no network. NetworkManager keeps who this process is (host, client, local id) and the connected
-// ids; NetworkVariable only holds its value; scene loads go through UnityEngine's SceneManager, and
-// one is refused while another is in progress.
+// ids; NetworkVariable holds its value and, as Netcode does, refuses a server-written one to a client;
+// only the server spawns; scene loads go through UnityEngine's SceneManager, and one is refused while
+// another is in progress.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -14,7 +16,8 @@ namespace Unity.Netcode
 
     public class NetworkVariable<T>
     {
-        public T Value;
+        private readonly NetworkVariableWritePermission writePerm;
+        private T value;
 
         public NetworkVariable()
         {
@@ -23,7 +26,22 @@ namespace Unity.Netcode
         public NetworkVariable(T value, NetworkVariableReadPermission readPerm = NetworkVariableReadPermission.Everyone,
             NetworkVariableWritePermission writePerm = NetworkVariableWritePermission.Server)
         {
-            Value = value;
+            this.value = value;
+            this.writePerm = writePerm;
+        }
+
+        /// <summary>A joined client that is not the server may not write a server-written variable.</summary>
+        public T Value
+        {
+            get => value;
+            set
+            {
+                if (writePerm == NetworkVariableWritePermission.Server && NetworkManager.Singleton is { IsClient: true, IsHost: false })
+                {
+                    throw new InvalidOperationException("Client is not allowed to write to this NetworkVariable");
+                }
+                this.value = value;
+            }
         }
     }
 
@@ -47,6 +65,16 @@ namespace Unity.Netcode
         public bool IsSpawned { get; private set; }
 
         public void Spawn()
+        {
+            if (NetworkManager.Singleton is { IsClient: true, IsHost: false })
+            {
+                throw new InvalidOperationException("Only the server can spawn NetworkObjects");
+            }
+            Spawned();
+        }
+
+        /// <summary>The spawn as it lands on a process: the object is spawned and its behaviours are told.</summary>
+        internal void Spawned()
         {
             IsSpawned = true;
             foreach (var behaviour in gameObject.components.OfType<NetworkBehaviour>().ToArray())

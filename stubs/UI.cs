@@ -20,6 +20,11 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
+        public void RemoveAllListeners()
+        {
+            listeners.Clear();
+        }
+
         public void Invoke()
         {
             foreach (var call in listeners.ToArray())
@@ -36,6 +41,11 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             listeners.Add(call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            listeners.Clear();
         }
 
         /// <summary>Sets a control's value and, when it changes, invokes the event, as Unity's controls do.</summary>

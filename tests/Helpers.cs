@@ -64,7 +64,16 @@ public abstract class World
         return Set(point, "sp", gameObject);
     }
 
-    /// <summary>A woken NetworkManager with its transport; this process is the host unless told otherwise.</summary>
+    /// <summary>Gathers what the game writes to the console from now on: its logs and the errors of its scripts.</summary>
+    protected static StringWriter Log()
+    {
+        var log = new StringWriter();
+        Console.SetOut(log);
+        Console.SetError(log);
+        return log;
+    }
+
+    /// <summary>A woken NetworkManager with its transport; this process is the host, or else the joined client.</summary>
     protected static NetworkManager Network(bool host = true)
     {
         var gameObject = Make("NetworkManager", tag: "NetworkManager");
@@ -74,6 +83,10 @@ public abstract class World
         if (host)
         {
             manager.StartHost();
+        }
+        else
+        {
+            manager.StartClient();
         }
         return manager;
     }

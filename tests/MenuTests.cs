@@ -88,7 +88,9 @@ public class MenuTests : World
         Shows("sound", "fullscreen", "back");
         Engine.Frame();
 
+        var log = Log();
         menu.Sound.value = 0.3f;
+        Assert.Single(log.ToString().Split('\n'), "sound");
         menu.Fullscreen.isOn = true;
         Assert.Equal(0.3f, menu.Audio.volume);
         Assert.True(Screen.fullScreen);

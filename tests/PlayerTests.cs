@@ -58,32 +58,34 @@ public class PlayerTests : World
     }
 
     [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void MenuShowsTheHumanForTheHostAndTheDogForTheClientOnEitherPeer(bool asClient)
+    [InlineData(false, 0)]
+    [InlineData(true, 0)]
+    [InlineData(false, 1)]
+    [InlineData(true, 1)]
+    public void MenuShowsTheBeingEachPlayerHasOnEitherPeer(bool asClient, int clientBeing)
     {
         SceneManager.LoadScene("Menu", LoadSceneMode.Single);
         var host = Player(0, human: true);
-        var client = Player(1, human: false);
+        var client = Set(Player(1, human: false), "clientBeing", new NetworkVariable<int>(clientBeing));
         host.dog.SetActive(true);
         client.human.SetActive(true);
-        void Start()
+        if (asClient)
+        {
+            Engine.FrameAsClient();
+            Engine.SpawnAsClient(host.GetComponent<NetworkObject>());
+            Engine.SpawnAsClient(client.GetComponent<NetworkObject>());
+        }
+        else
         {
             Engine.Frame();
             host.GetComponent<NetworkObject>().Spawn();
             client.GetComponent<NetworkObject>().Spawn();
         }
-        if (asClient)
-        {
-            Engine.AsClient(Start);
-        }
-        else
-        {
-            Start();
-        }
 
+        var (shown, hidden) = clientBeing == 0 ? (client.dog, client.human) : (client.human, client.dog);
         Assert.True(host.human.activeSelf && !host.dog.activeSelf && host.dog.layer == 2);
-        Assert.True(client.dog.activeSelf && !client.human.activeSelf && client.human.layer == 2);
+        Assert.True(shown.activeSelf && !hidden.activeSelf && hidden.layer == 2);
+        Assert.Equal(clientBeing == 1 && !asClient, client.isHuman.Value);
         Assert.Equal(asClient ? Vector3.zero : new Vector3(-4.75f, -1.21f), host.transform.position);
         Assert.Equal(asClient ? new Vector3(5.17f, -1.21f) : Vector3.zero, client.transform.position);
     }

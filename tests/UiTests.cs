@@ -32,16 +32,21 @@ public class UiTests : World
         return Set(pause, "leaveBtn", Make("Leave").AddComponent<Button>());
     }
 
-    [Fact]
-    public void PauseMenuSpawnsResumesAndSetsSoundAndFullscreen()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void PauseMenuSpawnsOnTheHostResumesAndSetsSoundAndFullscreen(bool host)
     {
-        Network();
+        Network(host);
+        Make("Human", tag: "Player");
         var pause = PauseMenu();
-        Engine.Frame();
-        Assert.True(pause.GetComponent<NetworkObject>().IsSpawned);
+        Engine.Frames(2);
+        Assert.Equal(host, pause.GetComponent<NetworkObject>().IsSpawned);
         Assert.Equal(0.4f, pause.GetComponent<Slider>().value);
 
+        var log = Log();
         pause.GetComponent<Slider>().value = 0.7f;
+        Assert.Single(log.ToString().Split('\n'), "sound");
         pause.GetComponent<Toggle>().isOn = true;
         Assert.Equal(0.7f, GameObject.Find("Audio Source").GetComponent<AudioSource>().volume);
         Assert.True(Screen.fullScreen);
@@ -57,18 +62,15 @@ public class UiTests : World
     public void PauseMenuLeaveReturnsToTheMenu(bool host)
     {
         var home = Home();
-        var manager = Network(host);
-        if (!host)
-        {
-            manager.StartClient();
-        }
         SaveObject(2, 7);
+        var manager = Network(host);
         Make("Human", tag: "Player");
         PauseMenu();
-        Engine.Frame();
+        Engine.Frames(2);
         GameObject.Find("Leave").GetComponent<Button>().onClick.Invoke();
         Engine.Frame();
 
+        Assert.Single(loads, "Menu");
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         Assert.Equal(host, File.Exists(Path.Combine(home, ".ndot", "save.ndot")));
         Assert.Equal(host, manager.IsClient);
@@ -77,7 +79,7 @@ public class UiTests : World
     [Fact]
     public void PauseMenuSendsAClientWithNoPlayerLeftToTheMenu()
     {
-        Network(host: false).StartClient();
+        Network(host: false);
         PauseMenu();
         Engine.Frames(2);
 

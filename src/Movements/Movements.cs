@@ -75,7 +75,6 @@ namespace Movements
                         }
                         else
                         {
-                            isHuman.Value = true;
                             dog.SetActive(false);
                             dog.layer = LayerMask.NameToLayer("Ignore Raycast");
                             human.SetActive(true);
@@ -96,7 +95,8 @@ namespace Movements
                         }
                         else
                         {
-                            
+                            // isHuman is written by the server, so the host sets it on the client's copy.
+                            isHuman.Value = true;
                             dog.SetActive(false);
                             dog.layer = LayerMask.NameToLayer("Ignore Raycast");
                             human.SetActive(true);

@@ -386,8 +386,10 @@ public class NetworkManagerUI : NetworkBehaviour
             }
         }
 
+        // Update runs every frame, so each listener replaces the last one instead of adding to it.
         if (soundSld is not null)
         {
+            soundSld.onValueChanged.RemoveAllListeners();
             soundSld.onValueChanged.AddListener((volume =>
             {
                 Debug.Log("sound");
@@ -403,6 +405,7 @@ public class NetworkManagerUI : NetworkBehaviour
         {
             Debug.Log("fullscreen");
 
+            fullscreenTgl.onValueChanged.RemoveAllListeners();
             fullscreenTgl.onValueChanged.AddListener((isit =>
                 {
                     Fullscreenonoff(isit);

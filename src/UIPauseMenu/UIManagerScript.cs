@@ -26,8 +26,12 @@ namespace UIPauseMenu
         // Start is called before the first frame update
         void Start()
         {   
-            // Spawns the canvas's NetworkObject so the pause menu exists in the networked session.
-            canvas.Spawn();
+            // Only the server spawns, so the host spawns the canvas's NetworkObject and the pause
+            // menu exists in the networked session.
+            if (IsHost)
+            {
+                canvas.Spawn();
+            }
             // The volume slider starts at the volume of the scene object named "Audio Source";
             // without that object the slider keeps its own value.
             GameObject a = GameObject.Find("Audio Source");
@@ -62,8 +66,10 @@ namespace UIPauseMenu
         void Update()
         {
             
+            // Update runs every frame, so each listener replaces the last one instead of adding to it.
             if (soundSld is not null)
             {
+                soundSld.onValueChanged.RemoveAllListeners();
                 soundSld.onValueChanged.AddListener(delegate (float volume) {
                     Debug.Log("sound");
                     if(audioSrc is not null)
@@ -76,14 +82,17 @@ namespace UIPauseMenu
             if (fullscreenTgl is not null)
             {
                 Debug.Log("fullscreen");
+                fullscreenTgl.onValueChanged.RemoveAllListeners();
                 fullscreenTgl.onValueChanged.AddListener(delegate (bool isit) {
                    fullscreenonoff(isit);
                 });
             }
                 
+            resumeBtn.onClick.RemoveAllListeners();
             resumeBtn.onClick.AddListener(delegate() {
                 SceneManager.UnloadSceneAsync("PauseMenu");
             });
+            leaveBtn.onClick.RemoveAllListeners();
             // The host saves the checkpoint first, then loads Menu through the network scene
             // manager so connected clients follow.
             if (IsHost)
