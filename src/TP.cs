@@ -54,8 +54,12 @@ public class TP : NetworkBehaviour
             playersNbr++;
         }
 
-        // playersNbr is enters minus exits; teleporting is armed only at exactly four.
-        canTp.Value = playersNbr == 4;
+        // playersNbr is enters minus exits; teleporting is armed only at exactly four. Only the
+        // server writes canTp, so the count a client keeps from its own triggers is not written.
+        if (IsHost)
+        {
+            canTp.Value = playersNbr == 4;
+        }
     }
     
     void OnTriggerExit2D(Collider2D other)
@@ -66,7 +70,10 @@ public class TP : NetworkBehaviour
             playersNbr--;
         }
 
-        canTp.Value = playersNbr == 4;
+        if (IsHost)
+        {
+            canTp.Value = playersNbr == 4;
+        }
     }
     
 }

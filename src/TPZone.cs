@@ -7,7 +7,8 @@ public class TPZone : NetworkBehaviour
 {
     void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.CompareTag("Player"))
+        // The trigger fires on every peer, but only the server writes the save and loads scenes.
+        if (IsHost && other.CompareTag("Player"))
         {
             var nextLevel = "";
             // Zones chain 1 to 2 to 3 to 4, then Menu; any other scene name leads to TestScene.

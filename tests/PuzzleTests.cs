@@ -139,12 +139,17 @@ public class PuzzleTests : World
     }
 
     [Fact]
-    public void SpecialItemTakenByAPlayerOpensTheDoor()
+    public void SpecialItemTakenByAPlayerOpensTheDoorOnTheHost()
     {
+        Network();
         var door = MakeDoor();
         var item = Make("Item", tag: "Item");
         Box(Make("Pedestal"), trigger: true).gameObject.AddComponent<SpecialItem>().Reference = door.gameObject;
         Player(0, human: true);
+        Engine.Press("Interaction");
+        Engine.FrameAsClient();
+        Assert.True(item.activeSelf);
+
         Engine.Press("Interaction");
         Engine.Frame();
 

@@ -136,6 +136,18 @@ public class SavingTests : World
     }
 
     [Fact]
+    public void TeleporterAndLevelEndLeaveTheirWritesToTheHost()
+    {
+        SaveObject(1, 1);
+        PlayersInsideTeleporter();
+        Box(Make("TPZone"), trigger: true).gameObject.AddComponent<TPZone>();
+        var log = Log();
+        Engine.FrameAsClient();
+
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+
+    [Fact]
     public void SpawnArmsTheSavedCheckpointsTeleporterOnceItExists()
     {
         Network();
