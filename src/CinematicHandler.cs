@@ -18,14 +18,15 @@ public class CinematicHandler : MonoBehaviour
         if (count == 4 && !isLoading)
         {
             Debug.Log("cinematic over");
-            // isLoading keeps the load from starting again on later frames.
+            // isLoading keeps the load, finished or skipped, from starting again on later frames.
             isLoading = true;
             LoadMenu();
         }
 
-        if (Input.GetButtonDown("SkipCinematic"))
+        if (Input.GetButtonDown("SkipCinematic") && !isLoading)
         {
             Debug.Log("skipped");
+            isLoading = true;
             LoadMenu();
         }
 

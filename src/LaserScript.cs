@@ -39,7 +39,7 @@ public class LaserScript : MonoBehaviour
     // Update is called once per frame
     private void Update()
     {
-        if (player is null) return;
+        if (player == null) return;
         Vector3 require = player.transform.position + new Vector3(0, 1.5f) - transform.position;
         // Velocity is overwritten each frame at constant speed. Example: offset (3,4) gives
         // (0.6,0.8) * force.

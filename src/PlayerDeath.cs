@@ -52,7 +52,8 @@ public class PlayerDeath : NetworkBehaviour
     }
     
     void OnTriggerEnter2D(Collider2D other) {
-        if(other.gameObject.CompareTag("Mushroom") || other.gameObject.CompareTag("Wasp") || other.gameObject.CompareTag("Laser"))
+        // Only the owner writes isDead, so only the owner's own trigger marks its player dead.
+        if(IsOwner && (other.gameObject.CompareTag("Mushroom") || other.gameObject.CompareTag("Wasp") || other.gameObject.CompareTag("Laser")))
         {
             isDead.Value = true;
         }

@@ -27,8 +27,8 @@ public class PressurePlate : NetworkBehaviour
     
     private void OnTriggerStay2D(Collider2D other)
     {
-        if (IsOwner && other.CompareTag("Player")
-            || other.CompareTag("Crate") || other.CompareTag("Mushroom") || other.CompareTag("Wasp"))
+        if (IsOwner && (other.CompareTag("Player")
+            || other.CompareTag("Crate") || other.CompareTag("Mushroom") || other.CompareTag("Wasp")))
         {
              // OnTriggerStay2D repeats every physics step; this guard makes PPEnable fire only
              // once per press.
@@ -44,8 +44,8 @@ public class PressurePlate : NetworkBehaviour
     
     private void OnTriggerExit2D(Collider2D other)
     {
-        if (IsOwner && other.CompareTag("Player")
-            || other.CompareTag("Crate") || other.CompareTag("Mushroom") || other.CompareTag("Wasp"))
+        if (IsOwner && (other.CompareTag("Player")
+            || other.CompareTag("Crate") || other.CompareTag("Mushroom") || other.CompareTag("Wasp")))
         {
             // Any qualifying object leaving releases the plate and calls PPDisable, whatever else
             // still rests on it.

@@ -37,6 +37,16 @@ public class SavingTests : World
         Assert.Equal((2, 5), Parser.ParseFileToData(Path.Combine(home, ".ndot", "save.ndot")));
     }
 
+    [Fact]
+    public void SaveGivesUpOnAPathItCannotWrite()
+    {
+        var path = Path.Combine(Home(), ".ndot", "save.ndot");
+        Directory.CreateDirectory(path);
+        SaveObject().Save(2, 5);
+
+        Assert.True(Directory.Exists(path));
+    }
+
     [Theory]
     [InlineData(null)]
     [InlineData("SAVE\n2\n5")]
@@ -197,6 +207,7 @@ public class SavingTests : World
 
         Player(1, human: false, x: 40);
         Box(Make("Wasp", 40, 0, "Wasp"), trigger: true);
+        Engine.FrameAsClient();
         Engine.Frame();
         Engine.FrameAsClient();
         Engine.Frames(2);

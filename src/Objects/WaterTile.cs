@@ -19,10 +19,10 @@ namespace Objects
         /// </summary>
         private void FixedUpdate()
         {
-            if (isInWater.Value)
+            // _crate is set only in OnTriggerStay2D, so a peer whose trigger has not yet recorded
+            // the crate waits for it.
+            if (isInWater.Value && _crate != null)
             {
-                // _crate is set only in OnTriggerStay2D. If isInWater becomes true before a
-                // trigger sets _crate on this peer, this line throws.
                 _crate.SetActive(false);
                 newTile.SetActive(true);
                 this.gameObject.SetActive(false);

@@ -24,6 +24,8 @@ namespace Saving
         public NetworkVariable<int> zone = new NetworkVariable<int>();
         public NetworkVariable<int> numero = new NetworkVariable<int>();
         public GameObject spawnPoint;
+        // Set while Save retries, so a path that stays unwritable is tried twice, not without end.
+        private bool retrying;
         private void Update()
         {
             var s = SceneManager.GetActiveScene();
@@ -61,9 +63,14 @@ namespace Saving
                     writer.Write(filetext);
                 }
             } catch {
-                try{System.IO.File.Create(filepath);}
+                try{System.IO.File.Create(filepath).Dispose();}
                 catch{System.IO.Directory.CreateDirectory(Path.Combine(System.Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".ndot", "data"));}
-                Save();
+                if (!retrying)
+                {
+                    retrying = true;
+                    Save();
+                    retrying = false;
+                }
             }
         }
         public void Save(int a, int b){
