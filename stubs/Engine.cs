@@ -1,8 +1,8 @@
 // Stand-in for Unity: the host side, playing the part of the Unity editor and player — it empties the
 // world, runs frames (as the host or as the joined client), lands a spawn on the client, presses
-// input, sets serialized fields as a scene would, sets the build list and connects client ids. Frame order follows Unity: the scene
-// loads queued last frame, Awake, Start, FixedUpdate, the physics step, Update, coroutines, timed
-// Destroy, then one-frame input clears.
+// input, sets serialized fields as a scene would, sets the build list and connects client ids. Frame
+// order follows Unity: the scene loads queued last frame, Awake, Start, FixedUpdate, the physics
+// step, Update, coroutines, timed Destroy, then one-frame input clears.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -36,7 +36,7 @@ namespace Unity.Netcode
             get => value;
             set
             {
-                if (writePerm == NetworkVariableWritePermission.Server && NetworkManager.Singleton is { IsClient: true, IsHost: false })
+                if (writePerm == NetworkVariableWritePermission.Server && NetworkManager.OnClient)
                 {
                     throw new InvalidOperationException("Client is not allowed to write to this NetworkVariable");
                 }
@@ -66,7 +66,7 @@ namespace Unity.Netcode
 
         public void Spawn()
         {
-            if (NetworkManager.Singleton is { IsClient: true, IsHost: false })
+            if (NetworkManager.OnClient)
             {
                 throw new InvalidOperationException("Only the server can spawn NetworkObjects");
             }
@@ -106,6 +106,9 @@ namespace Unity.Netcode
         public ulong LocalClientId { get; internal set; }
         public IReadOnlyList<ulong> ConnectedClientsIds => connected;
         public NetworkSceneManager SceneManager { get; } = new NetworkSceneManager();
+
+        /// <summary>This process is a joined client, not the server.</summary>
+        internal static bool OnClient => Singleton is { IsClient: true, IsHost: false };
 
         private void Awake()
         {
