@@ -54,15 +54,15 @@ public class Crate : NetworkBehaviour
                 // the trigger.
                 if(other.name == "Human")
                     auth = !other.gameObject.GetComponentInParent<Movements.Movements>().grab;
-                Vector3 crateParam = _gameObject.transform.position;
-                Vector3 otherParam = other.gameObject.transform.position;
+                Vector3 cratePosition = _gameObject.transform.position;
+                Vector3 otherPosition = other.gameObject.transform.position;
 
                 // Pushes away from the other collider along the larger offset; only a Human sets
                 // vertical directions, so a bark from above or below keeps the last direction.
-                if(Math.Abs(crateParam.x - otherParam.x) > Math.Abs(crateParam.y - otherParam.y))
-                    _direction = (crateParam.x - otherParam.x < 0) ? (-1, 0) : (1, 0);
+                if(Math.Abs(cratePosition.x - otherPosition.x) > Math.Abs(cratePosition.y - otherPosition.y))
+                    _direction = (cratePosition.x - otherPosition.x < 0) ? (-1, 0) : (1, 0);
                 else if(other.name == "Human")
-                    _direction = (crateParam.y - otherParam.y < 0) ? (0, -1) : (0, 1);
+                    _direction = (cratePosition.y - otherPosition.y < 0) ? (0, -1) : (0, 1);
 
                 if(other.name == "Human")
                     isTriggered = true;

@@ -40,10 +40,10 @@ public class LaserScript : MonoBehaviour
     private void Update()
     {
         if (player == null) return;
-        Vector3 require = player.transform.position + new Vector3(0, 1.5f) - transform.position;
+        Vector3 toTarget = player.transform.position + new Vector3(0, 1.5f) - transform.position;
         // Velocity is overwritten each frame at constant speed. Example: offset (3,4) gives
         // (0.6,0.8) * force.
-        rb.velocity = new Vector2(require.x, require.y).normalized * force;
+        rb.velocity = new Vector2(toTarget.x, toTarget.y).normalized * force;
 
     }
 

@@ -84,12 +84,12 @@ namespace Enemies
                         if (distance < detection && hasLineofSight(nearestPlayer))
                         {
 
-                            Vector3 direce = nearestPlayer.transform.position - transform.position;
+                            Vector3 seekDirection = nearestPlayer.transform.position - transform.position;
                             // Normalize the vector to get a unit vector
-                            direce = direce.normalized;
+                            seekDirection = seekDirection.normalized;
 
                             // Calculate the steering vector based on the Seek behaviour formula
-                            Vector3 desiredVelocity = direce * MaxVelocity;
+                            Vector3 desiredVelocity = seekDirection * MaxVelocity;
                             // Example: MaxVelocity 4, velocity (0,0), target to the right gives
                             // desired (4,0). With MaxForce 2 the steering becomes (2,0), and with
                             // Mass 2 it becomes (1,0). That is added once per Update.

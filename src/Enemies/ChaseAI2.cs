@@ -87,12 +87,12 @@ namespace Enemies
                         // Either player walking drives the chase, not only the chosen target.
                         if (activeplayer_full[0].GetComponent<Movements.Movements>().isWalking.Value || activeplayer_full[1].GetComponent<Movements.Movements>().isWalking.Value)
                         {
-                            Vector3 direce = nearestPlayer.transform.position - transform.position;
+                            Vector3 seekDirection = nearestPlayer.transform.position - transform.position;
                             // Normalize the vector to get a unit vector
-                            direce = direce.normalized;
+                            seekDirection = seekDirection.normalized;
 
                             // Calculate the steering vector based on the Seek behaviour formula
-                            Vector3 desiredVelocity = direce * MaxVelocity;
+                            Vector3 desiredVelocity = seekDirection * MaxVelocity;
                             Vector3 steering = desiredVelocity - velocity;
 
                             // Limit the steering vector to a maximum length

@@ -32,8 +32,8 @@ namespace Movements
                 var bulletWoof = Instantiate(woof, new Vector3(GetComponent<Transform>().position.x + direction, GetComponent<Transform>().position.y + 1.5f), GetComponent<Movements>().dog.transform.rotation);
                 // The position cancels out, leaving (direction, 0), so the bark moves at exactly
                 // force units per second along x.
-                Vector3 distance = (GetComponent<Transform>().position + new Vector3(direction,0)) - GetComponent<Transform>().position;
-                bulletWoof.GetComponent<Rigidbody2D>().velocity = new Vector2(distance.x, 0).normalized * force;
+                Vector3 offset = (GetComponent<Transform>().position + new Vector3(direction,0)) - GetComponent<Transform>().position;
+                bulletWoof.GetComponent<Rigidbody2D>().velocity = new Vector2(offset.x, 0).normalized * force;
                 Destroy(bulletWoof, 0.25f);
             }
             else if (IsHost && !IsOwner && !GameObject.Find("Woof(Clone)") && !GetComponentInParent<Movements>().isGrabbed.Value && woofed.Value)
@@ -43,8 +43,8 @@ namespace Movements
                 else direction = -1;
 
                 var bulletWoof = Instantiate(woof, new Vector3(GetComponent<Transform>().position.x + direction, GetComponent<Transform>().position.y + 1.5f), GetComponent<Movements>().dog.transform.rotation);
-                Vector3 distance = (GetComponent<Transform>().position + new Vector3(direction, 0)) - GetComponent<Transform>().position;
-                bulletWoof.GetComponent<Rigidbody2D>().velocity = new Vector2(distance.x, 0).normalized * force;
+                Vector3 offset = (GetComponent<Transform>().position + new Vector3(direction, 0)) - GetComponent<Transform>().position;
+                bulletWoof.GetComponent<Rigidbody2D>().velocity = new Vector2(offset.x, 0).normalized * force;
                 Destroy(bulletWoof, 0.25f);
             }
 

@@ -167,19 +167,19 @@ namespace Movements
                 return;
             }
 
-            // ismenu ends up true only when neither Menu nor PauseMenu is loaded, so gameplay keys
+            // inGame ends up true only when neither Menu nor PauseMenu is loaded, so gameplay keys
             // are ignored on menus and while paused.
-            bool ismenu = true;
+            bool inGame = true;
             int count = SceneManager.sceneCount;
             for (int i = 0; i < count; i++)
             {
                 string s = SceneManager.GetSceneAt(i).name;
                 if (s == "Menu" || s=="PauseMenu")
                 {
-                    ismenu = false;
+                    inGame = false;
                 }
             }
-            if (ismenu && !a)
+            if (inGame && !a)
             {
                 if (IsHost)
                 {
@@ -300,14 +300,14 @@ namespace Movements
                 {
                     direction = -1;
                 }
-                Vector3 n1 = transform.position + new Vector3(0.0f, 1.0f);
-                Vector3 n2 = new Vector3(transform.position.x + 6 * direction, transform.position.y + 1.5f);
-                Vector3 n3 = new Vector3(transform.position.x + 6 * direction + direction * 3, transform.position.y + 1.5f);
+                Vector3 rayStart = transform.position + new Vector3(0.0f, 1.0f);
+                Vector3 rayMiddle = new Vector3(transform.position.x + 6 * direction, transform.position.y + 1.5f);
+                Vector3 rayEnd = new Vector3(transform.position.x + 6 * direction + direction * 3, transform.position.y + 1.5f);
 
-                RaycastHit2D hit1 = Physics2D.Raycast(n1, n2 - n1, 3);
-                Debug.DrawLine(n1, n2, Color.blue);
-                RaycastHit2D hit2 = Physics2D.Raycast(n2, n3 - n2, 3);
-                Debug.DrawLine(n2, n3, Color.red);
+                RaycastHit2D hit1 = Physics2D.Raycast(rayStart, rayMiddle - rayStart, 3);
+                Debug.DrawLine(rayStart, rayMiddle, Color.blue);
+                RaycastHit2D hit2 = Physics2D.Raycast(rayMiddle, rayEnd - rayMiddle, 3);
+                Debug.DrawLine(rayMiddle, rayEnd, Color.red);
                 // A ray that hits nothing leaves collider null, so CompareTag throws; the catch
                 // treats that as a clear path.
                 try

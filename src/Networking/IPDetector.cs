@@ -26,16 +26,16 @@ public class IPDetector
     /// </summary>
     public static string FormatIP(string ip)
     {
-        string array = "";
-        foreach(string i in ip.Split(".") )
+        string code = "";
+        foreach(string octet in ip.Split(".") )
         {
-            int ip1 = int.Parse(i);
-            char ip2 = (char)(65 + ip1/10);
-            int ip3 = ip1%10;
-            array += ip2;
-            array +=  ip3;
+            int value = int.Parse(octet);
+            char tens = (char)(65 + value/10);
+            int lastDigit = value%10;
+            code += tens;
+            code +=  lastDigit;
         }
-        return array;
+        return code;
         
     }
 }

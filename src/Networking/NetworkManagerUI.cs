@@ -54,7 +54,7 @@ public class NetworkManagerUI : NetworkBehaviour
     [SerializeField] private AudioSource audioSrc;
 
     
-    private GameObject networkManage;
+    private GameObject networkManagerInstance;
     
 
     private bool _inOption;
@@ -83,7 +83,7 @@ public class NetworkManagerUI : NetworkBehaviour
 
         if (noGameObject)
         {
-            networkManage = Instantiate(networkManager);
+            networkManagerInstance = Instantiate(networkManager);
         }
 
         // Ends any session still running from a previous visit, so the menu always starts
@@ -406,17 +406,17 @@ public class NetworkManagerUI : NetworkBehaviour
             Debug.Log("fullscreen");
 
             fullscreenTgl.onValueChanged.RemoveAllListeners();
-            fullscreenTgl.onValueChanged.AddListener((isit =>
+            fullscreenTgl.onValueChanged.AddListener((isOn =>
                 {
-                    Fullscreenonoff(isit);
+                    Fullscreenonoff(isOn);
                 }));
             
         }
     }
 
-    public void Fullscreenonoff(bool isit)
+    public void Fullscreenonoff(bool isOn)
     {
-        if (isit == false)
+        if (isOn == false)
         {
             Screen.fullScreen = false;
         }

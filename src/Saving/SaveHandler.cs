@@ -73,8 +73,8 @@ namespace Saving
                 }
             }
         }
-        public void Save(int a, int b){
-            (zone.Value, numero.Value) = (a, b);
+        public void Save(int newZone, int newNumero){
+            (zone.Value, numero.Value) = (newZone, newNumero);
             Save();
         }
 

@@ -34,10 +34,10 @@ namespace UIPauseMenu
             }
             // The volume slider starts at the volume of the scene object named "Audio Source";
             // without that object the slider keeps its own value.
-            GameObject a = GameObject.Find("Audio Source");
-            if(a != null)
+            GameObject audioObject = GameObject.Find("Audio Source");
+            if(audioObject != null)
             {
-                audioSrc = a.GetComponent<AudioSource>();
+                audioSrc = audioObject.GetComponent<AudioSource>();
                 if(audioSrc == null)
                 {
                     Debug.Log("pas d'audio source");
@@ -54,8 +54,8 @@ namespace UIPauseMenu
         /// <summary>
         /// Sets fullscreen to match the toggle's state.
         /// </summary>
-        public void fullscreenonoff(bool isit){
-            if (isit is false){
+        public void fullscreenonoff(bool isOn){
+            if (isOn is false){
                 Screen.fullScreen = false;
             }else{
                 Screen.fullScreen = true;
@@ -83,8 +83,8 @@ namespace UIPauseMenu
             {
                 Debug.Log("fullscreen");
                 fullscreenTgl.onValueChanged.RemoveAllListeners();
-                fullscreenTgl.onValueChanged.AddListener(delegate (bool isit) {
-                   fullscreenonoff(isit);
+                fullscreenTgl.onValueChanged.AddListener(delegate (bool isOn) {
+                   fullscreenonoff(isOn);
                 });
             }
                 
@@ -114,7 +114,7 @@ namespace UIPauseMenu
             }
 
             //If there are no player we go back to Menu
-            int a = 0;
+            int playerCount = 0;
             //On récupère les players actifs
             GameObject[] allGameObjects = FindObjectsByType<GameObject>(FindObjectsSortMode.None);
             //On check chaque objet si c'est un player
@@ -124,11 +124,11 @@ namespace UIPauseMenu
                 // Menu.
                 if (go.CompareTag("Player"))
                 {
-                    a += 1;
+                    playerCount += 1;
                 }
             }
             //Si il n'y a aucun player qui traine on retourne au menu
-            if (a == 0)
+            if (playerCount == 0)
             {
                 SceneManager.LoadScene("Menu", LoadSceneMode.Single);
             }   
