@@ -38,11 +38,9 @@ public class Spawn : NetworkBehaviour
                     savedNumero.Value = saveObject.GetComponent<SaveHandler>().numero.Value;
                 }
                 
-                    // This holds the NetworkVariable itself, not a copy of its value.
-                    var spawnPointNumber = savedNumero;
                     var tpObject = GameObject.FindGameObjectsWithTag("TP").First(tp =>
                         tp.GetComponent<TP>().newSpawnPoint.GetComponent<SpawnPoint>().numero ==
-                        spawnPointNumber.Value);
+                        savedNumero.Value);
                         try
                         {
                             // Arming that teleporter moves every player to the saved checkpoint on

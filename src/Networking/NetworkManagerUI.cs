@@ -235,9 +235,9 @@ public class NetworkManagerUI : NetworkBehaviour
                 {
                     if (i % 2 == 0)
                     {
-                        if ((int)Input.text[i] - 65 != 0)
+                        if (Input.text[i] - 65 != 0)
                         {
-                            ip += ((int)Input.text[i] - 65).ToString();
+                            ip += (Input.text[i] - 65).ToString();
                         }
                     }
                     else

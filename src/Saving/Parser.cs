@@ -24,7 +24,7 @@ namespace Saving
             }catch{
                throw new FileLoadException();
             }
-        } //End
+        }
     
     }
 }

@@ -51,7 +51,7 @@ namespace Saving
         public void Save(){
             // File layout is a header line, then zone, then number, e.g. "NDOT SAVE FILE\n2\n5".
             string filepath = Path.Combine(System.Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".ndot", "save.ndot");
-            System.String filetext = ""; // SECTION 1 
+            string filetext = "";
             filetext += "NDOT SAVE FILE\n";
             filetext += zone.Value;
             filetext += "\n"; 
